@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Aigenerator : MonoBehaviour
+{
+    public static bool timebool;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class activate_player : MonoBehaviour
+{
+    public GameObject player;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class camera_effects : MonoBehaviour
+{
+    public static bool crack;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class menu_input : MonoBehaviour
+{
+    public static bool isSessionStart;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class pause_menuspt : MonoBehaviour
+{
+    public bool pause_vis;
+}

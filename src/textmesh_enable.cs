@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class textmesh_enable : MonoBehaviour
+{
+    public static bool timebool;
+}
