@@ -42,8 +42,8 @@ class Program
             case "level":
                 Application.loadedLevelName = words[1];
                 return true;
-            case "key":
-                Input.axes[words[1] == "Vertical" || words[1] == "Horizontal" ? words[1] : throw new FormatException()] = Number(words[2]);
+            case "key" when words[1] == "Vertical" || words[1] == "Horizontal":
+                Input.axes[words[1]] = Number(words[2]);
                 return true;
             case "tilt":
                 Input.acceleration = new Vector3(Number(words[1]), 0, 0);
@@ -108,7 +108,14 @@ class Program
             ObscuredPrefs.GetFloat("TotalRideCount"), ObscuredPrefs.GetFloat("TotalCrahCount"));
     }
 
-    static bool OnOff(string word) => word == "on" || (word == "off" ? false : throw new FormatException());
+    static bool OnOff(string word)
+    {
+        if (word != "on" && word != "off")
+        {
+            throw new FormatException();
+        }
+        return word == "on";
+    }
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 }
