@@ -244,7 +244,7 @@ public class playercontroller : MonoBehaviour
         {
             dis = Vector3.Distance(lastposition, transform.position);
 
-            if (speed >= TopSpeed)
+            if (speed >= TopSpeed && settinglastpos_once)
             {
                 achievDis = Vector3.Distance(Topspeed_lastposition, transform.position);
             }
@@ -312,6 +312,7 @@ public class playercontroller : MonoBehaviour
             {
                 isGameComplete = true;
                 StartCoroutine(GameOver());
+                gameover_vis = true;
             }
 
             if (co_bool)
@@ -388,6 +389,7 @@ public class playercontroller : MonoBehaviour
         // reaches 10 units.
         Vector3 position = new Vector3(transform.position.x, transform.position.y, transform.position.z + mr.bounds.size.z / 2);
         Debug.DrawRay(position, transform.forward, Color.black);
+        bool horn_pulsed = horn_button;
 
         if (Physics.Raycast(position, transform.forward, out hit, 10))
         {
@@ -400,7 +402,7 @@ public class playercontroller : MonoBehaviour
 
         // horn_button is a one-frame pulse. It is set when something is ahead while the horn is
         // held, and cleared here on the next pass.
-        if (horn_button == true)
+        if (horn_pulsed == true)
         {
             horn_button = false;
         }

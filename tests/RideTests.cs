@@ -249,6 +249,8 @@ public class RideTests
         Assert.Equal(scene.tank.capacity, scene.tank.fuel_left, 1);
         Assert.Equal(0, scene.meter.damage_level);
         Assert.False(playercontroller.fuelEmpty_bool);
+        Frames(120);
+        Assert.Equal(10, bus.speed);
     }
 
     [Fact]
