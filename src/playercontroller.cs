@@ -52,7 +52,7 @@ public class playercontroller : MonoBehaviour
     Image imgfillamount;
     Vector3 lastposition, Topspeed_lastposition, accidentlastposition;
     public float dis;
-    float Xspeed;
+    float topspeed_offset;
     public Image glass_crack;
     float glass_alpha;
     float crackpercentage;
@@ -468,13 +468,13 @@ public class playercontroller : MonoBehaviour
 
             }
 
-            Xspeed = topspeed_mesh.GetComponent<RectTransform>().offsetMin.x;
+            topspeed_offset = topspeed_mesh.GetComponent<RectTransform>().offsetMin.x;
 
-            if (Xspeed < 0)
+            if (topspeed_offset < 0)
             {
-                Xspeed += 2f;
+                topspeed_offset += 2f;
             }
-            topspeed_mesh.GetComponent<RectTransform>().offsetMin = new Vector2(Xspeed, 0);
+            topspeed_mesh.GetComponent<RectTransform>().offsetMin = new Vector2(topspeed_offset, 0);
 
 
         }
@@ -483,9 +483,9 @@ public class playercontroller : MonoBehaviour
 
             // Below top speed, the banner slides back 2 units per frame. Once it passes -160 it is
             // hidden and the top-speed distance is reset.
-            if (Xspeed > -160)
+            if (topspeed_offset > -160)
             {
-                Xspeed -= 2f;
+                topspeed_offset -= 2f;
             }
             else
             {
@@ -493,7 +493,7 @@ public class playercontroller : MonoBehaviour
                 settinglastpos_once = false;
                 achievDis = 0;
             }
-            topspeed_mesh.GetComponent<RectTransform>().offsetMin = new Vector2(Xspeed, 0);
+            topspeed_mesh.GetComponent<RectTransform>().offsetMin = new Vector2(topspeed_offset, 0);
         }
 
 
