@@ -59,7 +59,7 @@ public class playercontroller : MonoBehaviour
     Soundmanager sound_manger;
     public ui UI;
     public static bool isGameOver;
-    bool saveme_once, co_bool;
+    bool saveme_once, choice_pending;
 
     public pause_menuspt pause;
 
@@ -147,7 +147,7 @@ public class playercontroller : MonoBehaviour
         glass_crack.color = new Color(glass_crack.color.r, glass_crack.color.g, glass_crack.color.b, glass_alpha);
 
         crackpercentage = 0.5f;
-        co_bool = false;
+        choice_pending = false;
 
         // Every Start counts as one ride and is saved right away. Night rides are counted
         // separately by scene name.
@@ -301,8 +301,8 @@ public class playercontroller : MonoBehaviour
 
 
         // A front crash (cnt) or an empty tank starts the end flow. The GameOver coroutine runs
-        // once, guarded by gameover_vis, and sets co_bool after its delay. The branch after that
-        // waits for the player's choice.
+        // once, guarded by gameover_vis, and sets choice_pending after its delay. The branch after
+        // that waits for the player's choice.
         if (cnt >= 1 || fuelEmpty_bool == true)
         {
 
@@ -315,7 +315,7 @@ public class playercontroller : MonoBehaviour
                 gameover_vis = true;
             }
 
-            if (co_bool)
+            if (choice_pending)
             {
                 // The player did not take the continue offer. The bus coasts down with a shorter
                 // tick (0.02 s) so it slows quicker, and the environment and run state are reset.
@@ -344,7 +344,7 @@ public class playercontroller : MonoBehaviour
                     fuelEmpty_bool = true;
                     gameover_vis = false;
                     cnt = 0;
-                    co_bool = false;
+                    choice_pending = false;
                 }
                 else if (UI.saveme_bool == true && UI.saveme_obj.activeInHierarchy == false)
                 {
@@ -371,7 +371,7 @@ public class playercontroller : MonoBehaviour
                     glass_alpha = 0f;
                     crack = false;
 
-                    co_bool = false;
+                    choice_pending = false;
 
                     UI.saveme_bool = true;
 
@@ -1095,7 +1095,7 @@ public class playercontroller : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         UI.saveme_obj.SetActive(true);
         saveme_once = true;
-        co_bool = true;
+        choice_pending = true;
         // StopAllCoroutines also ends any blink still running on this component.
         StopAllCoroutines();
     }
@@ -1108,9 +1108,9 @@ public class playercontroller : MonoBehaviour
 
         isGameOver = true;
 
-        co_bool = true;
-        // co_bool is set only after the 1.5 s delay, so the continue/end branch in Update waits
-        // until then.
+        choice_pending = true;
+        // choice_pending is set only after the 1.5 s delay, so the continue/end branch in Update
+        // waits until then.
         StopAllCoroutines();
 
     }
@@ -1118,7 +1118,7 @@ public class playercontroller : MonoBehaviour
 
     /// <summary>
     /// This makes the end screen appear directly after a declined continue. The canvas and UI are
-    /// re-enabled, and co_bool is set so Update runs the end branch.
+    /// re-enabled, and choice_pending is set so Update runs the end branch.
     /// </summary>
     IEnumerator SaveMeCancelNow()
     {
@@ -1131,7 +1131,7 @@ public class playercontroller : MonoBehaviour
 
         isGameOver = true;
 
-        co_bool = true;
+        choice_pending = true;
 
         // Subtracting this run's distance is applied only while saveMeCount is at most 1.
         if (saveMeCount <= 1)
