@@ -602,7 +602,7 @@ public class playercontroller : MonoBehaviour
 
             // The physics step follows the time scale at 0.02 s per unit of scale, so slow motion
             // also slows fixed updates.
-            Time.fixedDeltaTime = Time.timeScale * ((0.02f));
+            Time.fixedDeltaTime = Time.timeScale * 0.02f;
 
             if (Input.GetAxis("Horizontal") > 0)
             {
@@ -622,7 +622,7 @@ public class playercontroller : MonoBehaviour
         }
         if (UI.gameover == false)
         {
-            Time.fixedDeltaTime = Time.timeScale * ((0.02f));
+            Time.fixedDeltaTime = Time.timeScale * 0.02f;
             // Tilt steering is stronger at higher speed bands because the lateral step is speed
             // divided by that band's sideways_tiltingspeed entry. The rear camera uses a
             // frame-time-based lerp, and the front view uses a fixed-step lerp.
